@@ -49,7 +49,7 @@ public class LongRangeNPC : ToasterNPC
     /// <summary>
     /// The projectile flies horizontally along faceDir and is turned 180 degrees when facing left.
     /// </summary>
-    public void SpawnProjectile(Vector2 direction)
+    public void SpawnProjectile()
     {
         GameObject go = Instantiate(projectile, transform.position, Quaternion.identity, null);
         Projectile projectileScript = go.GetComponent<Projectile>();

@@ -113,6 +113,7 @@ public class PlayerController : Character
     public override void Death()
     {
         base.Death();
+        dead = true;
         GameObject.Find("EndMenuScript").GetComponent<EndMenuScript>().DeadScreen();
     }
 
@@ -169,8 +170,7 @@ public class PlayerController : Character
         // second.
         if(attack && data.currentSpecial >= data.maxSpecial)
         {
-            // ChangeSpecialValue adds its argument, so passing 0 does not empty the meter.
-            data.ChangeSpecialValue(0);
+            data.ChangeSpecialValue(-data.currentSpecial);
             anim.SetTrigger("Ultimate");
             currentStun = 1;
         }
