@@ -49,8 +49,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) => parameters[name] = value;
 
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
-
         internal void PlayEvents()
         {
             List<string> fired = triggers.ToList();
