@@ -25,7 +25,7 @@ public static class Scenes
     static void BuildStage()
     {
         Obj("AudioManager", 0, 0).AddComponent<AudioManager>().sounds = Enumerable.Range(0, 17)
-            .Select(i => new AudioSound { clip = new AudioClip { name = "sound " + i }, volume = 1 }).ToArray();
+            .Select(i => new AudioSound { clip = new AudioClip { name = "sound " + i } }).ToArray();
 
         var player = Fighter<PlayerController, PlayerData>("Player", 0, -2, PlayerLayer, EnemyLayer, true);
         player.gameObject.tag = "Player";

@@ -109,7 +109,7 @@ namespace UnityEngine
             catch (Exception e)
             {
                 Exception inner = e is TargetInvocationException ? e.InnerException : e;
-                string place = inner.StackTrace?.Split('\n')[0].Trim();
+                string place = inner.StackTrace?.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => !l.StartsWith("at System."));
                 if (reported.Add(inner.GetType() + inner.Message + place))
                     Console.WriteLine($"{inner.GetType().Name}: {inner.Message}\n  {place}");
             }
