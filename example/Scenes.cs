@@ -25,7 +25,7 @@ public static class Scenes
     static void BuildStage()
     {
         Obj("AudioManager", 0, 0).AddComponent<AudioManager>().sounds = Enumerable.Range(0, 17)
-            .Select(i => new AudioSound { clip = new AudioClip { name = "sound " + i } }).ToArray();
+            .Select(i => new AudioSound { clip = new AudioClip { name = "sound " + i }, volume = 1 }).ToArray();
 
         var player = Fighter<PlayerController, PlayerData>("Player", 0, -2, PlayerLayer, EnemyLayer, true);
         player.gameObject.tag = "Player";
@@ -93,7 +93,7 @@ public static class Scenes
 
         var level = Obj("LevelData", 0, 0).AddComponent<LevelData>();
         level.targets = new List<Character> { tutorial, Toaster<ToasterNPC>("Toaster2", 16, -1.5f, false), shooter };
-        level.waveTargetCount = new List<int> { 1, 2 };
+        level.waveTargetCount = new List<int> { 1, 2, 0 };
         level.confiners = new[] { 6f, 22, 40 }.Select(right => Area(right)).ToList();
 
         var exit = Obj("Exit", 30, -2.25f);

@@ -18,6 +18,7 @@ public class EndGameTrigger : MonoBehaviour
                 PlayerController player = collision.gameObject.GetComponent<PlayerController>();
                 
                 player.control = false;
+                triggered = true;
                 StartCoroutine(player.ForceMoveForXSeconds(5.0f));
                 GameObject.Find("EndMenuScript").GetComponent<EndMenuScript>().EndGameScreen();
             }

@@ -20,6 +20,7 @@ public class ExitStageTrigger : MonoBehaviour
                 PlayerController player = collision.gameObject.GetComponent<PlayerController>();
                 
                 player.control = false;
+                triggered = true;
                 StartCoroutine(player.ForceMoveForXSeconds(5.0f));
                 Wait();
             }

@@ -44,10 +44,11 @@ public class LevelData : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (CheckTargets(progress))
+        if (progress < waveTargetCount.Count - 1 && CheckTargets(progress))
         {
             // Example with waveTargetCount [2,4,6,3]: when progress becomes 1, count is 2 and
-            // targets 2 to 5 are enabled. confiners needs one entry per wave.
+            // targets 2 to 5 are enabled. confiners needs one entry per wave, and the last wave
+            // opens nothing.
             SetBounds(progress + 1);
             progress++;
             StartCoroutine(BlinkGO());

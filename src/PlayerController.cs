@@ -97,7 +97,7 @@ public class PlayerController : Character
     {
         // Higher y draws behind; subtracting the jump height keeps the sort order from changing
         // while in the air.
-        renderer.sortingOrder = Mathf.RoundToInt(transform.position.y * 100 - (int)virtualY * 100) * -1;
+        renderer.sortingOrder = Mathf.RoundToInt(transform.position.y * 100 - virtualY * 100) * -1;
         if (faceDir == 1) transform.localScale = new Vector3(-1, 1, 1);
         else transform.localScale = new Vector3(1, 1, 1);
         if (currentStun >= 0) anim.SetBool("Stunned", true);
@@ -123,6 +123,7 @@ public class PlayerController : Character
         {
             // Repairs only characters within radius 1 that are still stunned; the cloud shows only
             // while something is being repaired.
+            cloud.cloud = false;
             Collider2D[] toasters = Physics2D.OverlapCircleAll(transform.position, 1, repairMask.value);
             foreach (Collider2D toaster in toasters)
             {

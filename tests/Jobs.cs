@@ -204,6 +204,10 @@ public class Jobs
         Assert.NotNull(GameObject.Find("LongRangeToaster"));
         Assert.NotNull(GameObject.Find("GO"));
         Assert.Contains("sound: sound 11", output.ToString());
+        ClearWaves();
+        Run(2);
+        Assert.Equal(10000, Character.maxPositiveX);
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 
     [Fact]

@@ -98,19 +98,21 @@ public class Rules
     public void RepairCloudFadesInAndOutAndAFadeInRestartsFromClear()
     {
         Load(1);
-        GameObject.Find("Toaster").SetActive(false);
+        GameObject.Find("Player").SetActive(false);
         var cloud = Find<CloudManager>("RepairCloud");
         var renderer = cloud.GetComponent<SpriteRenderer>();
         cloud.cloud = true;
-        Run(10, KeyCode.K);
+        Run(10);
         Assert.InRange(renderer.color.a, 0.3f, 0.7f);
-        Run(15, KeyCode.K);
+        Run(15);
         Assert.Equal(1, renderer.color.a);
+        cloud.cloud = false;
         Run(10);
         Assert.InRange(renderer.color.a, 0.3f, 0.7f);
         cloud.cloud = true;
-        Run(1, KeyCode.K);
+        Run(1);
         Assert.True(renderer.color.a < 0.1f);
+        cloud.cloud = false;
         Run(40);
         Assert.Equal(0, renderer.color.a);
     }

@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static readonly HashSet<Object> doomed = new HashSet<Object>();
         internal static bool loading;
         internal static int frame;
-        static readonly HashSet<string> reported = new HashSet<string>();
+        internal static readonly HashSet<string> reported = new HashSet<string>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         public static void Frame(params KeyCode[] held)
@@ -99,7 +99,7 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>A script's exception is printed, once for each place, and the frame goes on.</summary>
+        /// <summary>A script's exception is printed, once for each place in a scene, and the frame goes on.</summary>
         internal static void Guard(Action action)
         {
             try

@@ -64,6 +64,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
+        public float volume = 1;
 
         /// <summary>Prints the clip's name: there is no sound device.</summary>
         public void Play() => Console.WriteLine($"sound: {clip.name}");

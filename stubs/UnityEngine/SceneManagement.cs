@@ -29,6 +29,7 @@ namespace UnityEngine.SceneManagement
                 return;
             active = new Scene { buildIndex = pending.Value };
             pending = null;
+            Engine.reported.Clear();
             foreach (GameObject g in Engine.objects.Where(o => o.transform.parent == null && !o.kept).ToList())
                 Engine.Remove(g);
             Console.WriteLine($"scene {active.buildIndex} loaded");
