@@ -67,8 +67,8 @@ public static class Program
         Console.WriteLine($"-- scene {SceneManager.GetActiveScene().buildIndex}, {Time.time:0.00} s");
         foreach (Character c in UnityEngine.Object.FindObjectsOfType<Character>())
         {
-            CharacterData k = c.GetComponent<CharacterData>();
-            Console.WriteLine($"   {c.gameObject.name} at {(Vector2)c.transform.position}: HP {k.currentHp}, repair {k.currentRepair:0.00}, "
+            CharacterData characterData = c.GetComponent<CharacterData>();
+            Console.WriteLine($"   {c.gameObject.name} at {(Vector2)c.transform.position}: HP {characterData.currentHp}, repair {characterData.currentRepair:0.00}, "
                 + $"evil {c.evil}, knocked out {c.deadStunned}, stun {c.currentStun:0.00}");
         }
         PlayerData data = GameObject.Find("Player")?.GetComponent<PlayerData>();

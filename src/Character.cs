@@ -13,7 +13,7 @@ public class Character : MonoBehaviour
     private SpriteRenderer renderer;
 
 
-    protected CharacterData k;
+    protected CharacterData characterData;
     protected Animator anim;
     public GameObject shadowSprite;
     public GameObject heartParticles;
@@ -71,7 +71,7 @@ public class Character : MonoBehaviour
     protected virtual void Awake()
     {
         renderer = GetComponent<SpriteRenderer>();
-        k = GetComponent<CharacterData>();
+        characterData = GetComponent<CharacterData>();
         anim = GetComponent<Animator>();
         attackPoint = transform.GetChild(0).gameObject;
         defaultSpriteFlip = renderer.flipX;
@@ -93,14 +93,14 @@ public class Character : MonoBehaviour
         {
             deadStunned = false;
             anim.SetBool("Stunned", false);
-            k.ResetHP();
+            characterData.ResetHP();
         }
 
-        if (k.currentRepair > 0)
+        if (characterData.currentRepair > 0)
         {
             // The repair meter drains one unit per second, floored at 0, so repair hits must
             // outpace it.
-            k.currentRepair = k.currentRepair - Time.deltaTime < 0 ? 0 : k.currentRepair - Time.deltaTime;
+            characterData.currentRepair = characterData.currentRepair - Time.deltaTime < 0 ? 0 : characterData.currentRepair - Time.deltaTime;
         }
    
         // Pushback above 3 in size is discarded without moving.
@@ -199,7 +199,7 @@ public class Character : MonoBehaviour
         if (!deadStunned) {
             currentStun = stunTime;
             anim.SetTrigger("Damaged");
-            k.ChangeHPValue(-1.0f * damage);
+            characterData.ChangeHPValue(-1.0f * damage);
             float multiplies = Random.Range(1.0f, 1.4f);
             currentPushback = pushbackForce * multiplies * faceDir  * -1.0f;
         }
@@ -212,7 +212,7 @@ public class Character : MonoBehaviour
         // Repair points only count while knocked out.
         if (deadStunned)
         {
-            k?.ChangeRepairValue(value);
+            characterData?.ChangeRepairValue(value);
         }
     }
 
@@ -228,7 +228,7 @@ public class Character : MonoBehaviour
             Character other = c.GetComponent<Character>();
             if (other.virtualY < attackDistance/2)
             {
-                other.TakeDamage(k.attackDamage);
+                other.TakeDamage(characterData.attackDamage);
             }
             
         }
