@@ -200,8 +200,8 @@ public class Character : MonoBehaviour
             currentStun = stunTime;
             anim.SetTrigger("Damaged");
             characterData.ChangeHPValue(-1.0f * damage);
-            float multiplies = Random.Range(1.0f, 1.4f);
-            currentPushback = pushbackForce * multiplies * faceDir  * -1.0f;
+            float multiplier = Random.Range(1.0f, 1.4f);
+            currentPushback = pushbackForce * multiplier * faceDir  * -1.0f;
         }
        
     }
@@ -274,13 +274,13 @@ public class Character : MonoBehaviour
 
     IEnumerator Smol(float seconds, float scale)
     {
-        float temp = seconds;
-        Vector3 sscale = this.transform.localScale;
-        while (temp > 0.0f)
+        float timeLeft = seconds;
+        Vector3 startScale = this.transform.localScale;
+        while (timeLeft > 0.0f)
         {
-            float value = Mathf.Lerp(scale, sscale.x, temp / seconds);
+            float value = Mathf.Lerp(scale, startScale.x, timeLeft / seconds);
             transform.localScale = new Vector3(value,value,value);
-            temp -= Time.deltaTime;
+            timeLeft -= Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
         transform.localScale = new Vector3(scale, scale, scale);
